@@ -63,7 +63,7 @@ namespace ObviNix.Common.Base
                 int intMon = Convert.ToInt32(strValue.Substring(Year + 1, Mon - Year - 1));
                 int intDay = Convert.ToInt32(strValue.Substring(Mon + 1, time - Mon - 4));
 
-                if ((intMon < 8 && (1 == intMon % 2)) || (intMon > 8 && (0 == intMon % 2)))
+                if ((intMon < 8 && (1 == intMon % 2)) || (intMon >= 8 && (0 == intMon % 2)))
                 {//月份为 1、3、5、7、8、10、12大月
                     if (intDay < 32)
                         return true;

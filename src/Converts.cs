@@ -367,7 +367,7 @@ namespace ObviNix.Common.Base
             {
                 //序列化DataTable格式的数据集
                 stream = new MemoryStream();
-                writer = new XmlTextWriter(stream, Encoding.Unicode);
+                writer = new XmlTextWriter(stream, new UnicodeEncoding(false, false));
                 xmlDS.WriteXml(writer);
                 int count = (int)stream.Length;
                 byte[] arr = new byte[count];
@@ -411,7 +411,7 @@ namespace ObviNix.Common.Base
                 {
                     //序列化DataTable格式的数据集
                     stream = new MemoryStream();
-                    writer = new XmlTextWriter(stream, Encoding.Unicode);
+                    writer = new XmlTextWriter(stream, new UnicodeEncoding(false, false));
                     dt.WriteXml(writer);
                     int count = (int)stream.Length;
                     byte[] arr = new byte[count];
@@ -484,7 +484,7 @@ namespace ObviNix.Common.Base
                 {
                     //序列化DataTable格式的数据集
                     stream = new MemoryStream();
-                    writer = new XmlTextWriter(stream, Encoding.Unicode);
+                    writer = new XmlTextWriter(stream, new UnicodeEncoding(false, false));
                     dt.WriteXml(writer);
                     int count = (int)stream.Length;
                     byte[] arr = new byte[count];

@@ -80,7 +80,7 @@ namespace ObviNix.Common.Base
             if (SystemInfo.DbData.IsOpen)
             {
                 string val = "";
-                SystemInfo.DbData.ExecuteScalar<string>("SELECT DT_CODE FROM KTSYS_DICTIONARY WHERE DT_TYPE = :did AND DT_DEFAULT_IS = 'Y'", param, out val);
+                SystemInfo.DbData.ExecuteScalar<string>("SELECT DT_CODE FROM KTSYS_DICTIONARY WHERE DT_TYPE = :did AND DT_DEFAULT_IS = 'Y'", param, ref val);
                 return val;
              }
 
@@ -104,8 +104,8 @@ namespace ObviNix.Common.Base
             int result;
             try
             {
-                int obj;
-                SystemInfo.DbData.ExecuteScalar<int>(sql, param, out obj);
+                int obj = -1;
+                SystemInfo.DbData.ExecuteScalar<int>(sql, param, ref obj);
                 result = obj;
                 
             }
@@ -133,8 +133,8 @@ namespace ObviNix.Common.Base
 
             try
             {
-                string obj;
-                if (SystemInfo.DbData.ExecuteScalar<string>(sql, param, out obj))
+                string obj = null;
+                if (SystemInfo.DbData.ExecuteScalar<string>(sql, param, ref obj))
                 {
                     return obj;
                 }
@@ -162,8 +162,8 @@ namespace ObviNix.Common.Base
             string sql = "SELECT DT_CODE FROM KTSYS_DICTIONARY WHERE DT_ID = :idvalue AND DT_TYPE = :type";
             try
             {
-                string obj;
-                if (SystemInfo.DbData.ExecuteScalar<string>(sql, param, out obj))
+                string obj = null;
+                if (SystemInfo.DbData.ExecuteScalar<string>(sql, param, ref obj))
                 {
                     return obj;
                 }
@@ -208,7 +208,7 @@ namespace ObviNix.Common.Base
                     sql.Append(" and " + param_where);
                 }
 
-                SystemInfo.DbData.Retrieve(sql.ToString(), param, out dt);
+                SystemInfo.DbData.Retrieve(sql.ToString(), param, ref dt);
             }
             return dt;
         }

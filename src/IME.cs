@@ -59,7 +59,7 @@ namespace ObviNix.Common.Base
                    });
 
                 obj = null;
-                SystemInfo.DbData.ExecuteScalar(sql, param, out obj);
+                SystemInfo.DbData.ExecuteScalar(sql, param, ref obj);
 
                 if (obj != null && !Convert.IsDBNull(obj))
                 {//如果查询到

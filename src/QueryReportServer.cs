@@ -80,7 +80,7 @@ namespace ObviNix.Common.Base
             try
             {
                string errstring = "";
-               string rpt = queryReport.GetReportInfo(filename, out parmname,out dsname,out dsquery,out codemodule,out errstring);
+               string rpt = queryReport.GetReportInfo(filename, ref parmname,ref dsname,ref dsquery,ref codemodule,ref errstring);
                 
                 //如果用注册码查询成功
                if (rpt == "")
@@ -131,7 +131,7 @@ namespace ObviNix.Common.Base
             try
             {
                 string errstring = "";
-                string rpt = queryReport.GetXtraReportInfo(filename, out errstring);
+                string rpt = queryReport.GetXtraReportInfo(filename, ref errstring);
 
                 //如果用注册码查询成功
                 if (rpt == "")
@@ -196,7 +196,7 @@ namespace ObviNix.Common.Base
             {
                 string errstring = " ";
 
-                string data = queryReport.Retrieve(reportRegisterCode, nodeMac,report_code, data_set, query, strparmvalue, strparmtype, out errstring);    //GZIP压缩过的base64编码串
+                string data = queryReport.Retrieve(reportRegisterCode, nodeMac,report_code, data_set, query, strparmvalue, strparmtype, ref errstring);    //GZIP压缩过的base64编码串
             
                 //如果用注册码查询成功
                 if(data =="")

@@ -9,7 +9,7 @@ namespace ObviNix.Common.Base
         /// </summary>
         public static int GetBetweenDays(this DateTime day, DateTime end_day)
         {
-            return (day - end_day).Days;
+            return (end_day - day).Days;
         }
         /// <summary>
         /// 取得$day相对于$end_day所相差的月数
@@ -19,12 +19,12 @@ namespace ObviNix.Common.Base
             int Months = 0;
             if (day < end_day)
             {
-                for (; day.AddMonths(Months) > end_day; Months++)
+                for (; day.AddMonths(Months + 1) <= end_day; Months++)
                 { }
             }
             else
             {
-                while (day.AddMonths(Months) < end_day)
+                while (day.AddMonths(Months) > end_day)
                     Months--;
                 return Months;
             }
@@ -38,7 +38,7 @@ namespace ObviNix.Common.Base
             int Years = 0;
             if (day < end_day)
             {
-                for (; day.AddYears(Years) > end_day; Years++) 
+                for (; day.AddYears(Years + 1) <= end_day; Years++) 
                 { }
             }
             else
