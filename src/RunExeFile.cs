@@ -47,7 +47,7 @@ namespace ObviNix.Common.Base
                 if (testExeFile.ToLower() == uExeFile.ToLower())
                 {
                     string clsFile = "";
-                    try { clsFile = myMu[i].MainModule.FileName.Substring(0, myMu[i].MainModule.FileName.LastIndexOf("\\")) + "\\" + testExeFile + ".CLS"; }
+                    try { clsFile = myMu[i].MainModule.FileName.Substring(0, myMu[i].MainModule.FileName.LastIndexOf(Path.DirectorySeparatorChar)) + "\\" + testExeFile + ".CLS"; }
                     catch
                     {
                         break;
