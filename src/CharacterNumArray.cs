@@ -25,12 +25,8 @@ namespace ObviNix.Common.Base
                 if (item == "")
                     continue;
                 Match match = Regex.Match(item, @"^(\d+)(-(\d+))?$");
-                long start = 0, end = 0;
-                if (match.Success)
-                {
-                    start = long.Parse(match.Groups[1].Value);
-                    end = match.Groups[3].Success ? long.Parse(match.Groups[3].Value) : start;
-                }
+                long start = match.Success ? long.Parse(match.Groups[1].Value) : 0;
+                long end = match.Groups[3].Success ? long.Parse(match.Groups[3].Value) : start;
                 if (!match.Success || end < start)
                 {
                     rtnText = "无效的数字或范围:" + item;
