@@ -58,7 +58,10 @@ namespace ObviNix.Common.DBBase
             set { enableExp = value; }
         }
 
-        public abstract void WriteLog<T>(T info);
+        public virtual void WriteLog<T>(T info)
+        {
+            WriteLog(LogType.Information, info.ToString());
+        }
 
         public abstract void WriteLog(LogType type, string info);
 
@@ -117,11 +120,6 @@ namespace ObviNix.Common.DBBase
             _logName = logname;
             _objectName = objectname;
             _eventName = eventname;
-        }
-
-        public override void WriteLog<T>(T info)
-        {
-            WriteLog(LogType.Information, info.ToString());
         }
 
         public override void WriteLog(LogType type, string info)
