@@ -152,7 +152,8 @@ namespace ObviNix.Common.Base
                 }
                 else
                 {
-                    list.Add(source_str.Substring(start));
+                    if (!list.Contains(source_str.Substring(start)))
+                        list.Add(source_str.Substring(start));
                     break;
                 }
 

@@ -54,9 +54,9 @@ namespace ObviNix.Common.Base
             //运行的路径信息
             string appPath = Application.ExecutablePath;
 
-            runFile = appPath.Substring(appPath.LastIndexOf('\\') + 1);
+            runFile = appPath.Substring(appPath.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1);
 
-            runPath = appPath.Substring(0, appPath.LastIndexOf('\\') + 1);
+            runPath = appPath.Substring(0, appPath.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1);
 
             computerName = SystemInformation.ComputerName;//取得计算机名字
             ComputerID = "";

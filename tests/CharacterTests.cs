@@ -30,6 +30,7 @@ namespace ObviNix.Common.Base.Tests
             Assert.Equal("a,b", "a,b,c".WipeLastSeparator());
             Assert.Equal("a-b", "a-b".WipeLastSeparator('|'));
             Assert.Equal(new object[] { "a", "b", "c" }, "a||b||a||c".GetListFromString("||").ToArray());
+            Assert.Equal(new object[] { "a", "b" }, "a,b,a".GetListFromString(",").ToArray());
         }
 
         [Fact]

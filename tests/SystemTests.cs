@@ -19,6 +19,8 @@ namespace ObviNix.Common.Base.Tests
             Assert.NotEqual("127.0.0.1", SystemInfo.ComputerIp);
             Assert.Equal(Environment.MachineName, SystemInfo.ComputerName);
             Assert.Equal(-1, SystemInfo.OperId);
+            Assert.Equal(Application.ExecutablePath, SystemInfo.RunPath + SystemInfo.RunFile);
+            Assert.DoesNotContain(Path.DirectorySeparatorChar.ToString(), SystemInfo.RunFile);
             Assert.True(SystemInfo.DbData.IsOpen, SystemInfo.DbData.ErrorMessage);
             Assert.NotNull(SystemInfo.ReportDataServer);
             Assert.NotNull(SystemInfo.MessageDataServer);
