@@ -186,7 +186,7 @@ namespace ObviNix.Common.Base
                                 SystemInfo.Psychotropic = doctor_info_tab.Rows[0]["PSYCHOTROPIC"].ToString() == "Y";
                                 SystemInfo.Poison = doctor_info_tab.Rows[0]["POISON"].ToString() == "Y";
                                 SystemInfo.SkinTest = doctor_info_tab.Rows[0]["SKIN_TEST"].ToString() == "Y";
-                                SystemInfo.AntibioticLevels = int.Parse(doctor_info_tab.Rows[0]["ANTIBIOTIC_LEVELS"].ToString());
+                                SystemInfo.AntibioticLevels = Converts.ConverToInt(doctor_info_tab.Rows[0]["ANTIBIOTIC_LEVELS"], 0);
                             }
                         }
                         bSuccess = true;
@@ -236,8 +236,8 @@ namespace ObviNix.Common.Base
                 new InputDataParam("roles", SystemInfo.OperRoleList)
                 );
             int computer_count = 0;
-            SystemInfo.DbData.ExecuteScalar<int>("SELECT COUNT(*) FROM KTSYS_COMPUTER_ROLE WHERE COMPUTER_CODE = :node AND INSTR(:roles ,ROLE_CODE) > 0", dc, ref computer_count);
-            return computer_count == 1;
+            SystemInfo.DbData.ExecuteScalar<int>("SELECT COUNT(*) FROM KTSYS_COMPUTER_ROLE WHERE COMPUTER_CODE = :node AND INSTR(' ' || :roles || ' ' ,' ' || ROLE_CODE || ' ') > 0", dc, ref computer_count);
+            return computer_count > 0;
         }
         /*##
         ##
@@ -280,7 +280,7 @@ namespace ObviNix.Common.Base
        "  M.PROMPT, M.OPEN_FLAG ,F.OBJECT_NAME, F.PARAMETER, MO.MODULE_FILENAME ,MO.SERIAL ,F.USED_FLAG \r\n" +
        "   FROM KTSYS_FUNCTION F, KTSYS_MENU M ,KTSYS_MODULE MO \r\n" +
        "   WHERE ( F.FUNCTION_CODE (+) = M.FUNCTION_CODE) AND MO.MODULE_CODE (+) = F.MODULE_CODE AND ( M.SYSTEM_CODE = :system_code ) \r\n" +
-       "      AND ( M.FUNCTION_CODE IS NULL OR (SELECT COUNT(*) FROM KTSYS_FUNCTION_ROLE WHERE FUNCTION_CODE = M.FUNCTION_CODE AND INSTR(:roles ,ROLE_CODE) > 0 ) > 0 \r\n" +
+       "      AND ( M.FUNCTION_CODE IS NULL OR (SELECT COUNT(*) FROM KTSYS_FUNCTION_ROLE WHERE FUNCTION_CODE = M.FUNCTION_CODE AND INSTR(' ' || :roles || ' ' ,' ' || ROLE_CODE || ' ') > 0 ) > 0 \r\n" +
        "            OR (SELECT COUNT(*) FROM KTSYS_FUNCTION_EMP WHERE FUNCTION_CODE = M.FUNCTION_CODE AND EMP_ID = :emp_id) > 0 ) \r\n" +
        "   ORDER BY M.ORDER_NO ASC ";
             }
@@ -291,7 +291,7 @@ namespace ObviNix.Common.Base
        "  M.PROMPT, M.OPEN_FLAG ,F.OBJECT_NAME, F.PARAMETER, MO.MODULE_FILENAME ,MO.SERIAL ,F.USED_FLAG \r\n" +
        "   FROM KTSYS_FUNCTION F, KTSYS_MENU M ,KTSYS_MODULE MO \r\n" +
        "   WHERE ( F.FUNCTION_CODE =* M.FUNCTION_CODE) AND MO.MODULE_CODE =* F.MODULE_CODE AND ( M.SYSTEM_CODE = @system_code ) \r\n" +
-       "      AND ( M.FUNCTION_CODE IS NULL OR (SELECT COUNT(*) FROM KTSYS_FUNCTION_ROLE WHERE FUNCTION_CODE = M.FUNCTION_CODE AND CHARINDEX(ROLE_CODE ,@roles) > 0 ) > 0 \r\n" +
+       "      AND ( M.FUNCTION_CODE IS NULL OR (SELECT COUNT(*) FROM KTSYS_FUNCTION_ROLE WHERE FUNCTION_CODE = M.FUNCTION_CODE AND CHARINDEX(' ' + ROLE_CODE + ' ' ,' ' + @roles + ' ') > 0 ) > 0 \r\n" +
        "            OR (SELECT COUNT(*) FROM KTSYS_FUNCTION_EMP WHERE FUNCTION_CODE = M.FUNCTION_CODE AND EMP_ID = :emp_id) > 0 ) \r\n" +
        "   ORDER BY M.ORDER_NO ASC ";
             }

@@ -37,7 +37,7 @@ namespace ObviNix.Common.Base
             if (strValue == null)
                 return false;
 
-            string model = @"[1-2]{1}[0-9]{3}((-|\/){1}(([0]?[1-9]{1})|(1[0-2]{1}))((-|\/){1}((([0]?[1-9]{1})|([1-2]{1}[0-9]{1})|(3[0-1]{1})))( (([0-1]{1}[0-9]{1})|2[0-3]{1}):([0-5]{1}[0-9]{1}):([0-5]{1}[0-9]{1})(\.[0-9]{3})?)?)?)?$";
+            string model = @"^[1-2]{1}[0-9]{3}((-|\/){1}(([0]?[1-9]{1})|(1[0-2]{1}))((-|\/){1}((([0]?[1-9]{1})|([1-2]{1}[0-9]{1})|(3[0-1]{1})))( (([0-1]{1}[0-9]{1})|2[0-3]{1}):([0-5]{1}[0-9]{1}):([0-5]{1}[0-9]{1})(\.[0-9]{3})?)?)?)?$";
             Regex reg = new Regex(model);
             if (reg.IsMatch(strValue))
             {
@@ -240,7 +240,7 @@ namespace ObviNix.Common.Base
             for (int i = 0; i < c.Length; i++)
             {
                 byte[] bb = Encoding.Unicode.GetBytes(c, i, 1);
-                if (bb.Length == 2 && bb[1] == 0)
+                if (bb.Length == 2 && bb[1] == 0 && bb[0] > 32 && bb[0] < 127)
                 {
                     bb[0] = (byte)(bb[0] - 32);
                     bb[1] = (byte)255;
@@ -258,7 +258,7 @@ namespace ObviNix.Common.Base
             for (int i = 0; i < c.Length; i++)
             {
                 byte[] bb = Encoding.Unicode.GetBytes(c, i, 1);
-                if (bb.Length == 2 && bb[1] == 255)
+                if (bb.Length == 2 && bb[1] == 255 && bb[0] > 0 && bb[0] < 95)
                 {
                     bb[0] = (byte)(bb[0] + 32);
                     bb[1] = (byte)(0);

@@ -283,11 +283,12 @@ namespace ObviNix.Common.Base
 		##*/
         public static bool SetComputerConfig(string varname, object varvalue, string paramTitle)
         {
-            string defaultValue = GetComputerConfig(varname);
+            int count = 0;
+            SystemInfo.DbData.ExecuteScalar<int>("SELECT COUNT(*) FROM KTSYS_PARAMETER_COMPUTER WHERE COMPUTER_CODE = :node AND PARAMETER_NAME = :paraname",
+                new DataParamCol(new InputDataParam("node", SystemInfo.ComputerID), new InputDataParam("paraname", varname)), ref count);
 
-            if (defaultValue == null || defaultValue == "")
+            if (count == 0)
             {
-                defaultValue = "";
                 CreateComputerConfig(varname, varvalue, "C", paramTitle, paramTitle);
                 return false;
             }

@@ -294,7 +294,7 @@ namespace ObviNix.Common.Base
             {
                 return DBNull.Value;
             }
-            return Convert.ToInt16(obj);
+            return Convert.ToInt32(obj);
         }
 
         /// <summary>
@@ -310,7 +310,7 @@ namespace ObviNix.Common.Base
             {
                 return DBNull.Value;
             }
-            return Convert.ToInt32(obj);
+            return Convert.ToInt64(obj);
         }
 
         /// <summary>
@@ -494,7 +494,7 @@ namespace ObviNix.Common.Base
                     UnicodeEncoding utf = new UnicodeEncoding();
 
                     //写XML文件
-                    StreamWriter sw = new StreamWriter(path);
+                    StreamWriter sw = new StreamWriter(Path.Combine(path, xmlFilePath));
                     sw.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
                     sw.WriteLine(utf.GetString(arr).Trim());
                     sw.Close();
@@ -638,7 +638,7 @@ namespace ObviNix.Common.Base
                 {
                     XmlDocument docNode = new XmlDocument();
                     docNode.XmlResolver = null;
-                    docNode.Load(path);
+                    docNode.Load(Path.Combine(path, xmlFilePath));
 
                     DataSet ds = new DataSet();
                     strStream = new StringReader(docNode.InnerXml);

@@ -61,7 +61,7 @@ namespace ObviNix.Common.Base
         public String Encrypting(String Source, String Key)
         {
 
-            byte[] bytIn = ASCIIEncoding.ASCII.GetBytes(Source);
+            byte[] bytIn = Encoding.UTF8.GetBytes(Source);
 
             MemoryStream ms = new MemoryStream();
 
@@ -99,7 +99,8 @@ namespace ObviNix.Common.Base
 
             StreamReader sr = new StreamReader(cs);
 
-            string sTemp = "\r\n\t";
+            //密钥不符或密文损坏时返回null
+            string sTemp = null;
             try
             {
                 sTemp = sr.ReadToEnd();

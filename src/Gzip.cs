@@ -36,6 +36,9 @@ namespace ObviNix.Common.Base
             StringBuilder sb = new StringBuilder();
             int offset = 0;
             byte[] bytOutput = new byte[4096];
+            //按解码器续接跨读取的双字节字符
+            Decoder decoder = Encoding.Unicode.GetDecoder();
+            char[] chars = new char[bytOutput.Length];
             try
             {
                 Stream s = new GZipStream(new MemoryStream(bytInput), CompressionMode.Decompress);
@@ -46,7 +49,7 @@ namespace ObviNix.Common.Base
                         break;
 
                     offset += readLength;
-                    sb.Append(System.Text.Encoding.Unicode.GetString(bytOutput, 0, readLength));
+                    sb.Append(chars, 0, decoder.GetChars(bytOutput, 0, readLength, chars, 0));
                 }
 
                 s.Close();

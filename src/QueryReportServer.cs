@@ -287,6 +287,9 @@ namespace ObviNix.Common.Base
 
             int total = 0;
             byte[] tmpbuffer = new byte[4096];
+            //按解码器续接跨读取的双字节字符
+            Decoder decoder = Encoding.Unicode.GetDecoder();
+            char[] chars = new char[tmpbuffer.Length];
 
             try
             {
@@ -300,7 +303,7 @@ namespace ObviNix.Common.Base
                         break;
                     total += count;
 
-                    sb.Append(System.Text.Encoding.Unicode.GetString(tmpbuffer, 0, count));
+                    sb.Append(chars, 0, decoder.GetChars(tmpbuffer, 0, count, chars, 0));
                 }
 
                 inStream.Close();

@@ -19,6 +19,8 @@ namespace ObviNix.Common.Base.Tests
             Assert.True("2012-02-29".IsDateTime());
             Assert.False("2011-02-29".IsDateTime());
             Assert.False("2012-13-01".IsDateTime());
+            Assert.False("123452012".IsDateTime());
+            Assert.False("on 2012-08-31".IsDateTime());
         }
 
         [Fact]
@@ -49,6 +51,8 @@ namespace ObviNix.Common.Base.Tests
             Assert.Equal("中文a", "中文ab".GetSubStringASCII(5));
             Assert.Equal("ａｂ１", "ab1".ConvertDbcToSbc());
             Assert.Equal("ab1中", "ａｂ１中".ConvertSbcToDbc());
+            Assert.Equal("ａ ｂ\r\né", "a b\r\né".ConvertDbcToSbc());
+            Assert.Equal("a b￥", "ａ ｂ￥".ConvertSbcToDbc());
         }
 
         [Fact]

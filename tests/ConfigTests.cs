@@ -65,6 +65,10 @@ namespace ObviNix.Common.Base.Tests
             Assert.True(ConfigFunction.SetComputerConfig("PORT", "COM4", "端口"));
             Assert.True(ConfigFunction.SetComputerConfig("PORT", "COM5"));
             Assert.Equal("COM5", ConfigFunction.GetComputerConfig("PORT"));
+
+            Db.Exec("INSERT INTO KTSYS_PARAMETER_COMPUTER (COMPUTER_CODE, PARAMETER_NAME) VALUES ('PC01', 'BAUD')");
+            Assert.True(ConfigFunction.SetComputerConfig("BAUD", "9600", "波特率"));
+            Assert.Equal("9600", ConfigFunction.GetComputerConfig("BAUD"));
         }
 
         [Fact]

@@ -34,8 +34,8 @@ namespace ObviNix.Common.Base.Tests
             Assert.Equal(DBNull.Value, Converts.SetDbInt(""));
             Assert.Equal(DBNull.Value, Converts.SetDbString(null));
             Assert.Equal(DBNull.Value, Converts.SetDbDateTime(DBNull.Value));
-            Assert.Equal((short)5, Converts.SetDbInt("5"));
-            Assert.Equal(5, Converts.SetDbLong("5"));
+            Assert.Equal(40000, Converts.SetDbInt("40000"));
+            Assert.Equal(5000000000L, Converts.SetDbLong("5000000000"));
             Assert.Equal(1.5m, Converts.SetDbDecimal("1.5"));
             Assert.Equal(new DateTime(2012, 8, 31), Converts.SetDbDateTime("2012-08-31"));
             Assert.Equal("x", Converts.SetDbString("x"));
@@ -69,17 +69,19 @@ namespace ObviNix.Common.Base.Tests
         [Fact]
         public void DataTableToXmlFileAndBack()
         {
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(path);
             try
             {
                 Assert.True(Converts.DataTableToXmlFile(Sample(), path, "item.xml"));
+                Assert.True(File.Exists(Path.Combine(path, "item.xml")));
                 DataTable table = Converts.XmlFileToDataTable(path, "item.xml");
                 Assert.Equal("甲", table.Rows[0]["NAME"]);
                 Assert.False(Converts.DataTableToXmlFile(Sample().Tables[0], path, ""));
             }
             finally
             {
-                File.Delete(path);
+                Directory.Delete(path, true);
             }
         }
     }

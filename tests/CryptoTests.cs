@@ -23,7 +23,8 @@ namespace ObviNix.Common.Base.Tests
             string secret = crypto.Encrypting("pass word 123", "key");
             Assert.NotEqual("pass word 123", secret);
             Assert.Equal("pass word 123", new DataCrypto().Decrypting(secret, "key"));
-            Assert.NotEqual("pass word 123", new DataCrypto().Decrypting(secret, "other key"));
+            Assert.Equal("口令 pass", crypto.Decrypting(crypto.Encrypting("口令 pass", "key"), "key"));
+            Assert.Null(new DataCrypto().Decrypting(secret, "other key"));
         }
 
         [Fact]

@@ -35,6 +35,10 @@ namespace ObviNix.Common.Base.Tests
             Assert.True(SystemInfo.Narcotic && SystemInfo.Poison);
             Assert.False(SystemInfo.Psychotropic || SystemInfo.SkinTest);
             Assert.Equal(2, SystemInfo.AntibioticLevels);
+
+            Db.Exec("UPDATE KTDIC_DOCTOR_INFO SET ANTIBIOTIC_LEVELS = NULL WHERE EMP_ID = 7");
+            Assert.True(BaseDataHelper.OperLogin("D007", "right", ref message), message);
+            Assert.Equal(0, SystemInfo.AntibioticLevels);
         }
 
         [Fact]
@@ -65,6 +69,11 @@ namespace ObviNix.Common.Base.Tests
             Assert.True(BaseDataHelper.CheckComputerUsed());
             SystemInfo.OperRoleList = "NURSE ";
             Assert.False(BaseDataHelper.CheckComputerUsed());
+            SystemInfo.OperRoleList = "DOCTORS ";
+            Assert.False(BaseDataHelper.CheckComputerUsed());
+            Db.Exec("INSERT INTO KTSYS_COMPUTER_ROLE (COMPUTER_CODE, ROLE_CODE) VALUES ('PC01', 'NURSE')");
+            SystemInfo.OperRoleList = BaseDataHelper.GetOperRoleList();
+            Assert.True(BaseDataHelper.CheckComputerUsed());
 
             Assert.False(BaseDataHelper.IsNewComputer());
             Assert.True(BaseDataHelper.IsNewComputer());

@@ -58,6 +58,8 @@ namespace ObviNix.Common.Base.Tests
             Assert.Equal("S-01", menu.Rows[1]["SERIAL"]);
             Assert.Equal("Outp.Charge", menu.Rows[2]["OBJECT_NAME"]);
             Assert.Equal(DBNull.Value, menu.Rows[2]["MODULE_FILENAME"]);
+            SystemInfo.OperRoleList = "DOCTORS ";
+            Assert.Equal(new[] { "门诊", "收费" }, BaseDataHelper.GetMenu().Rows.Cast<DataRow>().Select(r => r["TITLE"].ToString()));
 
             Assert.Equal("S-01", BaseDataHelper.GetModuleSerial("Outp.dll"));
             Assert.Equal("", BaseDataHelper.GetDefaultFunctionOrderNo());
