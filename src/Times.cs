@@ -59,7 +59,7 @@ namespace ObviNix.Common.Base
             int mon = day.Month;
             int days = DateTime.DaysInMonth(year, mon);
             daytime = Convert.ToDateTime(year.ToString() + "-" + mon.ToString() + "-" + days);
-            daytime.AddDays(1).AddMilliseconds(-1);
+            daytime = daytime.AddDays(1).AddMilliseconds(-1);
             return daytime;
         }
 

@@ -22,8 +22,8 @@ namespace ObviNix.Common.Base.Tests
         [Fact]
         public void LastDateForMonth()
         {
-            Assert.Equal(new DateTime(2012, 2, 29), new DateTime(2012, 2, 10).GetLastDateForMonth());
-            Assert.Equal(new DateTime(2011, 12, 31), new DateTime(2011, 12, 31).GetLastDateForMonth());
+            Assert.Equal(new DateTime(2012, 2, 29, 23, 59, 59, 999), new DateTime(2012, 2, 10).GetLastDateForMonth());
+            Assert.Equal(new DateTime(2011, 12, 31, 23, 59, 59, 999), new DateTime(2011, 12, 31).GetLastDateForMonth());
         }
 
         [Fact]
