@@ -271,7 +271,7 @@ namespace ObviNix.Common.Base
             string sSql = "";
 
             DataTable dt = new DataTable();
-            string version = ((object)SystemInfo.DbData).GetType().ToString();
+            string version = SystemInfo.DbData.GetType().ToString();
 
             if (version.IndexOf("Oracle") >= 0)
             {

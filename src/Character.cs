@@ -243,7 +243,7 @@ namespace ObviNix.Common.Base
                 if (bb.Length == 2 && bb[1] == 0 && bb[0] > 32 && bb[0] < 127)
                 {
                     bb[0] = (byte)(bb[0] - 32);
-                    bb[1] = (byte)255;
+                    bb[1] = 255;
                     c[i] = Encoding.Unicode.GetChars(bb)[0];
                 }
             }
@@ -261,7 +261,7 @@ namespace ObviNix.Common.Base
                 if (bb.Length == 2 && bb[1] == 255 && bb[0] > 0 && bb[0] < 95)
                 {
                     bb[0] = (byte)(bb[0] + 32);
-                    bb[1] = (byte)(0);
+                    bb[1] = 0;
                     c[i] = Encoding.Unicode.GetChars(bb)[0];
                 }
             }

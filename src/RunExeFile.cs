@@ -61,7 +61,7 @@ namespace ObviNix.Common.Base
                     System.Threading.Thread.Sleep(1500);//休息1.5秒
                     try
                     {
-                        if ((myMu[i] != null) && (myMu[i].Handle != (IntPtr)0))
+                        if ((myMu[i] != null) && (myMu[i].Handle != IntPtr.Zero))
                             if (!myMu[i].CloseMainWindow())
                                 myMu[i].Kill();
                     }
