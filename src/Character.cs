@@ -41,7 +41,7 @@ namespace ObviNix.Common.Base
             Regex reg = new Regex(model);
             if (reg.IsMatch(strValue))
             {
-                int Year = -1, Mon = -1, Day = -1;
+                int Year = -1, Mon = -1;
                 int time = -1;
 
                 if (-1 != (Year = strValue.IndexOf("-")))
@@ -179,7 +179,6 @@ namespace ObviNix.Common.Base
                 sstr1 = sstr1.Substring(0, ipos1);
             int ilength = sstr1.Length;
             string achar;
-            string ashuzi;
             string sstr2 = "整";
             int ipos2 = CH2.Length - 1;
             int ipos_no;
@@ -277,7 +276,7 @@ namespace ObviNix.Common.Base
         /// <param name="numArray">数组</param>
         public static int NumStringToNumArray(string numString, int unitLength, string BefortFixText, string LastFixText, out List<string> numArray, out string rtnText)
         {
-            string[] retArray = new string[500];
+            string[] retArray;
             int rtnint = NumStringToNumArray(numString, unitLength, BefortFixText, LastFixText, out retArray, out rtnText);
             numArray = new List<string>();
             for (int i = 0; i < rtnint; i++)

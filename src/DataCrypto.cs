@@ -105,9 +105,8 @@ namespace ObviNix.Common.Base
             {
                 sTemp = sr.ReadToEnd();
             }
-            catch (Exception e)
+            catch
             {
-                string sFndInfo = e.Message;
             }
 
             return sTemp;

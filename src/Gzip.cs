@@ -34,7 +34,6 @@ namespace ObviNix.Common.Base
         public static string GzipDeCompress(byte[] bytInput)
         {
             StringBuilder sb = new StringBuilder();
-            int offset = 0;
             byte[] bytOutput = new byte[4096];
             //按解码器续接跨读取的双字节字符
             Decoder decoder = Encoding.Unicode.GetDecoder();
@@ -48,7 +47,6 @@ namespace ObviNix.Common.Base
                     if (readLength <= 0)
                         break;
 
-                    offset += readLength;
                     sb.Append(chars, 0, decoder.GetChars(bytOutput, 0, readLength, chars, 0));
                 }
 

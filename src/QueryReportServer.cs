@@ -285,7 +285,6 @@ namespace ObviNix.Common.Base
         {
             StringBuilder sb = new StringBuilder();
 
-            int total = 0;
             byte[] tmpbuffer = new byte[4096];
             //按解码器续接跨读取的双字节字符
             Decoder decoder = Encoding.Unicode.GetDecoder();
@@ -301,7 +300,6 @@ namespace ObviNix.Common.Base
 
                     if (count <= 0)
                         break;
-                    total += count;
 
                     sb.Append(chars, 0, decoder.GetChars(tmpbuffer, 0, count, chars, 0));
                 }
