@@ -159,16 +159,16 @@ namespace ObviNix.Common.Base
                             else
                                 SystemInfo.OperDepartName = sDeptName;
                         }
-                        string sGoupName = "";
+                        string sGroupName = "";
 
                         if (SystemInfo.DbData.ExecuteScalar<string>("SELECT EMP_GROUP_NAME FROM KTDIC_EMP_GROUP WHERE EMP_GROUP_ID = :id",
                                new DataParamCol("id", SystemInfo.OperGroupId),
-                               ref sGoupName))
+                               ref sGroupName))
                         {
-                            if (sGoupName == null)
+                            if (sGroupName == null)
                                 SystemInfo.OperGroupName = "";
                             else
-                                SystemInfo.OperGroupName = sGoupName;
+                                SystemInfo.OperGroupName = sGroupName;
                         }
 
                         //读此操作员的医生标记

@@ -41,27 +41,27 @@ namespace ObviNix.Common.Base
             Regex reg = new Regex(model);
             if (reg.IsMatch(strValue))
             {
-                int Year = -1, Mon = -1;
-                int time = -1;
+                int yearSep = -1, monSep = -1;
+                int timeSep = -1;
 
-                if (-1 != (Year = strValue.IndexOf("-")))
+                if (-1 != (yearSep = strValue.IndexOf("-")))
                 {
-                    Mon = strValue.IndexOf("-", Year + 1);
-                    time = strValue.IndexOf(":");
+                    monSep = strValue.IndexOf("-", yearSep + 1);
+                    timeSep = strValue.IndexOf(":");
                 }
                 else
                 {
-                    Year = strValue.IndexOf("/");
-                    Mon = strValue.IndexOf("/", Year + 1);
-                    time = strValue.IndexOf(":");
+                    yearSep = strValue.IndexOf("/");
+                    monSep = strValue.IndexOf("/", yearSep + 1);
+                    timeSep = strValue.IndexOf(":");
                 }
-                if (-1 == Mon)
+                if (-1 == monSep)
                     return true;
-                if (-1 == time)
-                    time = strValue.Length + 3;
-                int intYear = Convert.ToInt32(strValue.Substring(0, Year));
-                int intMon = Convert.ToInt32(strValue.Substring(Year + 1, Mon - Year - 1));
-                int intDay = Convert.ToInt32(strValue.Substring(Mon + 1, time - Mon - 4));
+                if (-1 == timeSep)
+                    timeSep = strValue.Length + 3;
+                int intYear = Convert.ToInt32(strValue.Substring(0, yearSep));
+                int intMon = Convert.ToInt32(strValue.Substring(yearSep + 1, monSep - yearSep - 1));
+                int intDay = Convert.ToInt32(strValue.Substring(monSep + 1, timeSep - monSep - 4));
 
                 if ((intMon < 8 && (1 == intMon % 2)) || (intMon >= 8 && (0 == intMon % 2)))
                 {//月份为 1、3、5、7、8、10、12大月

@@ -19,12 +19,12 @@ namespace ObviNix.Common.Base
         {
 
             InputLanguage.CurrentInputLanguage = InputLanguage.DefaultInputLanguage; //InputLanguage 类 请查询 MSDN中的描述。 
-            foreach (InputLanguage his in InputLanguage.InstalledInputLanguages)
+            foreach (InputLanguage language in InputLanguage.InstalledInputLanguages)
             {
-                if (his.LayoutName == ime_name)
+                if (language.LayoutName == ime_name)
                 {
 
-                    InputLanguage.CurrentInputLanguage = his;
+                    InputLanguage.CurrentInputLanguage = language;
                     break;
                 }
             }

@@ -17,12 +17,12 @@ namespace ObviNix.Common.Base
             string srvFileName = "";
             Process myProc = new Process();
             //取得运行的进程
-            Process[] myMu = Process.GetProcesses();
+            Process[] processes = Process.GetProcesses();
             srvFileName = runPath + "\\" + uExeFile;  //这个执行文件使用的是DOS的相对路径（小写）
             string testExeFile = "";
-            for (int i = 0; i < myMu.Length; i++)
+            for (int i = 0; i < processes.Length; i++)
             {
-                testExeFile = myMu[i].ProcessName + ".exe";  //!!!要注意要去掉大小写不敏感
+                testExeFile = processes[i].ProcessName + ".exe";  //!!!要注意要去掉大小写不敏感
                 if (testExeFile.ToLower() == uExeFile.ToLower())
                     return;
             }
@@ -38,16 +38,16 @@ namespace ObviNix.Common.Base
             string srvFileName = null;
             Process myProc = new Process();
             //取得运行的进程
-            Process[] myMu = Process.GetProcesses();
+            Process[] processes = Process.GetProcesses();
             srvFileName = runPath + "\\" + uExeFile;  //这个执行文件使用的是DOS的相对路径（小写）
             string testExeFile = "";
-            for (int i = 0; i < myMu.Length; i++)
+            for (int i = 0; i < processes.Length; i++)
             {
-                testExeFile = myMu[i].ProcessName + ".exe";
+                testExeFile = processes[i].ProcessName + ".exe";
                 if (testExeFile.ToLower() == uExeFile.ToLower())
                 {
                     string clsFile = "";
-                    try { clsFile = myMu[i].MainModule.FileName.Substring(0, myMu[i].MainModule.FileName.LastIndexOf(Path.DirectorySeparatorChar)) + "\\" + testExeFile + ".CLS"; }
+                    try { clsFile = processes[i].MainModule.FileName.Substring(0, processes[i].MainModule.FileName.LastIndexOf(Path.DirectorySeparatorChar)) + "\\" + testExeFile + ".CLS"; }
                     catch
                     {
                         break;
@@ -61,9 +61,9 @@ namespace ObviNix.Common.Base
                     System.Threading.Thread.Sleep(1500);//休息1.5秒
                     try
                     {
-                        if ((myMu[i] != null) && (myMu[i].Handle != IntPtr.Zero))
-                            if (!myMu[i].CloseMainWindow())
-                                myMu[i].Kill();
+                        if ((processes[i] != null) && (processes[i].Handle != IntPtr.Zero))
+                            if (!processes[i].CloseMainWindow())
+                                processes[i].Kill();
                     }
                     catch { }
                     break;
