@@ -283,34 +283,7 @@ namespace ObviNix.Common.Base
         //解压程序
         protected string GzipDeCompress(byte[] bytInput)
         {
-            StringBuilder sb = new StringBuilder();
-
-            byte[] tmpbuffer = new byte[4096];
-            //按解码器续接跨读取的双字节字符
-            Decoder decoder = Encoding.Unicode.GetDecoder();
-            char[] chars = new char[tmpbuffer.Length];
-
-            try
-            {
-                System.IO.Stream inStream = new System.IO.Compression.GZipStream(new System.IO.MemoryStream(bytInput), System.IO.Compression.CompressionMode.Decompress);
-
-                while (true)
-                {
-                    int count = inStream.Read(tmpbuffer, 0, tmpbuffer.Length);
-
-                    if (count <= 0)
-                        break;
-
-                    sb.Append(chars, 0, decoder.GetChars(tmpbuffer, 0, count, chars, 0));
-                }
-
-                inStream.Close();
-            }
-            catch
-            {
-            }
-
-            return sb.ToString();
+            return Gzip.GzipDeCompress(bytInput);
         }
     }
 }
