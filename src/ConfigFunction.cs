@@ -293,14 +293,7 @@ namespace ObviNix.Common.Base
                 return false;
             }
 
-            string sSql = "UPDATE KTSYS_PARAMETER_COMPUTER SET PARAMETER_VALUE = :varvalue"
-                    + " WHERE COMPUTER_CODE = :node AND PARAMETER_NAME = :paraname";
-            DataParamCol dc = new DataParamCol(
-                new InputDataParam("varvalue", varvalue.ToString()),
-                new InputDataParam("node", SystemInfo.ComputerID),
-                new InputDataParam("paraname", varname)
-                );
-            return SystemInfo.DbData.ExecuteSql(sSql, dc) == 1;
+            return SetComputerConfig(varname, varvalue);
         }
         /*##
 		函数说明：修改计算机（终端）的配置参数
